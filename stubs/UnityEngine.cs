@@ -103,22 +103,19 @@ public class WaitForSeconds { internal float seconds; public WaitForSeconds( flo
 
 public class Transform : Component
 {
-	Transform p;
-	readonly List<Transform> children = new();
+	public Transform parent;
 	public Vector3 localPosition;
 	public Quaternion localRotation = Quaternion.identity;
-	public Vector3 position { get => p ? p.position + p.rotation * localPosition : localPosition; set => localPosition = p ? Quaternion.Inverse( p.rotation ) * ( value - p.position ) : value; }
-	public Quaternion rotation { get => p ? p.rotation * localRotation : localRotation; set => localRotation = p ? Quaternion.Inverse( p.rotation ) * value : value; }
+	public Vector3 position { get => parent ? parent.position + parent.rotation * localPosition : localPosition; set => localPosition = parent ? Quaternion.Inverse( parent.rotation ) * ( value - parent.position ) : value; }
+	public Quaternion rotation { get => parent ? parent.rotation * localRotation : localRotation; set => localRotation = parent ? Quaternion.Inverse( parent.rotation ) * value : value; }
 	public Vector3 eulerAngles => rotation.eulerAngles;
 	public Vector3 localEulerAngles => localRotation.eulerAngles;
 	public Vector3 forward => rotation * Vector3.forward;
 	public Vector3 TransformDirection( Vector3 direction ) => rotation * direction;
 	public void Rotate( Vector3 eulers ) => localRotation = localRotation * Quaternion.Euler( eulers );
-	public Transform Find( string name ) => children.Find( c => c.gameObject.name == name );
-
-	public Transform parent { get => p; set { p?.children.Remove( this ); p = value; p?.children.Add( this ); } }
+	public Transform Find( string name ) => Engine.objects.Find( o => o.transform.parent == this && o.name == name )?.transform;
 	// Forward toward the point, with no roll.
-	public void LookAt( Vector3 worldPosition ) { var d = worldPosition - position; rotation = Quaternion.Euler( Quaternion.Degrees( -Math.Asin( d.y / Vector3.Distance( worldPosition , position ) ) ) , Quaternion.Degrees( Math.Atan2( d.x , d.z ) ) , 0 ); }
+	public void LookAt( Vector3 worldPosition ) { var d = worldPosition - position; rotation = Quaternion.Euler( Quaternion.Degrees( -Math.Asin( d.y / Vector3.Distance( d , Vector3.zero ) ) ) , Quaternion.Degrees( Math.Atan2( d.x , d.z ) ) , 0 ); }
 }
 
 public struct Vector2 { public float x , y; }
