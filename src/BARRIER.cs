@@ -27,7 +27,7 @@ public class Barrier : MonoBehaviour
 	{
 		var initialRot = transform.localRotation; // 現在の角度
 		// The target is relative to the current rotation, so +90 followed by -90 brings the door
-		// back near where it started.
+		// back to where it started.
 		var targetRot = transform.localRotation * UnityEngine.Quaternion.Euler( rotate ); // 目的の角度
 		  
 		var t = 0.0f; // 経過時間
@@ -39,6 +39,7 @@ public class Barrier : MonoBehaviour
 		  t += UnityEngine.Time.deltaTime / time; // かかる時間で割り時間を進める
 		  yield return null;
 		}
+		transform.localRotation = targetRot; // the loop ends with t past 1: land on the target
 	}
 
 	public virtual void Main()
