@@ -10,11 +10,11 @@ public class Camera_Distance : MonoBehaviour
 		{
 			// The step is 0.5 units per frame, not per second, and the object must have a parent.
 			// 'e' stops within 5 units and 'r' stops at 80.
-			if( ( ( UnityEngine.Vector3.Distance( transform.position , transform.parent.position ) <= 5 ) ?( ( Vector3.Distance( transform.position , transform.parent.position ) <= 5 ) ? true : false ) : false ) )
+			if( Vector3.Distance( transform.position , transform.parent.position ) <= 5 )
 				return;
 			transform.position = transform.position + ( transform.forward * 0.5f );
 		}
-		else if( ( Input.GetKey( "r" ) ?( ( Vector3.Distance( transform.position , transform.parent.position ) >= 80 ) ?false : true ) : false ) )
+		else if( Input.GetKey( "r" ) && !( Vector3.Distance( transform.position , transform.parent.position ) >= 80 ) )
 		{
 			transform.position = transform.position - ( transform.forward * 0.5f );
 		}

@@ -77,12 +77,12 @@ public class Camera_rotation : MonoBehaviour
 	/// </summary>
 	public static float ClampAngle( float angle , float min , float max )
 	{
-		if( !( ( angle >= -360 ) ) )
+		if( !( angle >= -360 ) )
 		{
 			angle += 360;
 		}
 
-		if( !( ( angle <= 360 ) ) )
+		if( !( angle <= 360 ) )
 		{
 			angle -= 360;
 		}

@@ -33,7 +33,7 @@ public class SetScrollSpeed : MonoBehaviour
 
 	public virtual void Update()
 	{
-		timer += ( !( ( flipDirection ? true : false ) ) ) ? Time.deltaTime * speed : Time.deltaTime * -speed;
+		timer += !flipDirection ? Time.deltaTime * speed : Time.deltaTime * -speed;
 		// Reading .material gives this renderer its own material copy, so each object scrolls
 		// independently.
 		GetComponent<Renderer>().material.SetFloat( "_EnvTimer" , timer );
