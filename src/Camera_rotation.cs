@@ -60,9 +60,9 @@ public class Camera_rotation : MonoBehaviour
 			if( touches[i].phase == TouchPhase.Moved )
 			{
 				// Pixel delta is scaled by 0.02, so a 10 px drag at xSpeed 250 turns 50 degrees.
-				x += ( ( float )xsign ) * touches[i].deltaPosition.x * xSpeed * 0.02f;
+				x += xsign * touches[i].deltaPosition.x * xSpeed * 0.02f;
 				y -= touches[i].deltaPosition.y * ySpeed * 0.02f;
-				y = ClampAngle( y , ( ( float )yMinLimit ) , ( ( float )yMaxLimit ) );
+				y = ClampAngle( y , yMinLimit , yMaxLimit );
 				Quaternion rotation = Quaternion.Euler( y , x , 0 );
 				// The camera always sits distance units behind the target along the new rotation.
 				Vector3 position = rotation * new Vector3( 0 , 0 , -distance ) + target.position;

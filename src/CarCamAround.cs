@@ -32,7 +32,7 @@ public class CarCamAround : MonoBehaviour
 	public virtual void LateUpdate()
 	{
 		// Without a target the camera stays where it is.
-		if( !( ( ( bool )target ) ) )
+		if( !target )
 			return;
 		Vector3 targetVelocity = ( target.position - lastPos ) / Time.deltaTime;
 		targetVelocity.y = 0;
@@ -49,7 +49,7 @@ public class CarCamAround : MonoBehaviour
 		currentHeight = Mathf.Lerp( currentHeight , wantedHeight , heightDamping * Time.deltaTime );
 		Quaternion currentRotation = Quaternion.Euler( 0 , currentRotationAngle , 0 );
 		Vector3 position = target.position;
-		position -= ( ( Vector3 )( currentRotation * Vector3.forward ) * distance );
+		position -= currentRotation * Vector3.forward * distance;
 		position.y = currentHeight;
 		// Position closes about 17% of the gap per frame at 60 fps, so the camera trails the orbit
 		// point.

@@ -23,7 +23,7 @@ public class FlatCar_Buffer_Move_Script : MonoBehaviour
 	{
 		// A child named "Buffer" must exist, or Update fails on a null transform.
 		Buffer = transform.Find( "Buffer" );
-		Buffer_Collider = ( ( BoxCollider )GetComponent( typeof( BoxCollider ) ) );
+		Buffer_Collider = GetComponent<BoxCollider>();
 		// Only an exact 180 turn counts. A reversed car moves its buffer along negative z.
 		if( transform.localEulerAngles.y == 180 )
 			Reverse = -1;

@@ -60,7 +60,6 @@ public class GameObject : Object
 	public readonly Transform transform;
 	public GameObject( string name ) { this.name = name; transform = AddComponent<Transform>(); Engine.objects.Add( this ); }
 	public T AddComponent<T>() where T : Component, new() { var c = new T { gameObject = this }; components.Add( c ); return c; }
-	public Component GetComponent( Type type ) => components.Find( type.IsInstanceOfType );
 	public static GameObject Find( string name ) => Engine.objects.Find( o => o.name == name );
 
 	public void SendMessage( string methodName , params object[] value )
@@ -74,8 +73,7 @@ public class Component : Object
 {
 	public GameObject gameObject { get; internal set; }
 	public Transform transform => gameObject.transform;
-	public Component GetComponent( Type type ) => gameObject.GetComponent( type );
-	public T GetComponent<T>() where T : Component => ( T )GetComponent( typeof( T ) );
+	public T GetComponent<T>() where T : Component => gameObject.components.OfType<T>().FirstOrDefault();
 }
 
 public class MonoBehaviour : Component
