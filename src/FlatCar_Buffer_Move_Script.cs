@@ -51,13 +51,11 @@ public class FlatCar_Buffer_Move_Script : MonoBehaviour
 		// The limit is checked before the step, so z can pass 0.14 by up to one Velocity.
 		if( Buffer_Flag && !( Buffer.localPosition.z >= 0.14f ) )
 		{
-			float z = Buffer.localPosition.z + Velocity;
 			Vector3 localPosition = Buffer.localPosition;
-			localPosition.z = z;
+			localPosition.z += Velocity;
 			Buffer.localPosition = localPosition;
-			float z2 = Buffer_Collider.center.z + Velocity;
 			Vector3 center = Buffer_Collider.center;
-			center.z = z2;
+			center.z += Velocity;
 			Buffer_Collider.center = center;
 			// The collider centre moves with the mesh so the contact face stays on the buffer.
 			// Returning here skips the spring-back this frame.
@@ -67,14 +65,12 @@ public class FlatCar_Buffer_Move_Script : MonoBehaviour
 		if( !( Buffer.localPosition.z <= -0.14f ) )
 		{
 			// The buffer springs back 0.003 units per frame until it reaches -0.14.
-			float z3 = Buffer.localPosition.z - 0.003f;
-			Vector3 localPosition2 = Buffer.localPosition;
-			localPosition2.z = z3;
-			Buffer.localPosition = localPosition2;
-			float z4 = Buffer_Collider.center.z - 0.003f;
-			Vector3 center2 = Buffer_Collider.center;
-			center2.z = z4;
-			Buffer_Collider.center = center2;
+			Vector3 localPosition = Buffer.localPosition;
+			localPosition.z -= 0.003f;
+			Buffer.localPosition = localPosition;
+			Vector3 center = Buffer_Collider.center;
+			center.z -= 0.003f;
+			Buffer_Collider.center = center;
 		}
 	}
 
