@@ -51,11 +51,10 @@ public class Camera_rotation : MonoBehaviour
 			xsign = 1;
 		}
 
-		int i = 0;
 		Touch[] touches = Input.touches;
 		// Every moving touch applies its own delta, so two moving fingers add both deltas in one
 		// frame.
-		for( int count = touches.Length; i < count; i++ )
+		for( int i = 0; i < touches.Length; i++ )
 		{
 			if( touches[i].phase == TouchPhase.Moved )
 			{
